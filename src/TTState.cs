@@ -1,0 +1,50 @@
+namespace NotChessGame
+{
+    /// <summary>
+    /// One search-cache entry: the board bytes and player colour it was stored for, the depth
+    /// searched, and a lower and an upper bound on its score.
+    /// </summary>
+    public class TTState
+    {
+        private int depth;
+        private int lowerBound;
+        private int upperBound;
+        private PlayerColor playerColor;
+        private byte[,] byteState;
+
+        public int Depth
+        {
+            get { return depth; }
+            set { depth = value; }
+        }
+
+        public int LowerBound
+        {
+            get { return lowerBound; }
+            set { lowerBound = value; }
+        }
+
+        public int UpperBound
+        {
+            get { return upperBound; }
+            set { upperBound = value; }
+        }
+
+        public byte[,] ByteState
+        {
+            get { return byteState; }
+            set { byteState = value; }
+        }
+
+        public PlayerColor PlayerColor
+        {
+            get { return playerColor; }
+            set { playerColor = value; }
+        }
+
+        public TTState()
+        { 
+            
+        }
+    }
+}
