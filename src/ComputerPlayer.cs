@@ -164,9 +164,9 @@ namespace NotChessGame
                         }
                         // Order matters here: the source square is cleared through p.TablePosition
                         // before that is reassigned to the destination. Every move flips the
-                        // moving piece between Knight and Queen, and the undo flips it back.
+                        // moving piece between Knight and Soldier, and the undo flips it back.
                         boardState[s.TablePosition.X, s.TablePosition.Y].Piece = p;
-                        p.PieceType = p.PieceType == PieceType.Knight ? PieceType.Queen : PieceType.Knight;
+                        p.PieceType = p.PieceType == PieceType.Knight ? PieceType.Soldier : PieceType.Knight;
                         boardState[p.TablePosition.X, p.TablePosition.Y].Piece = null;
                         p.TablePosition = s.TablePosition;
 
@@ -175,7 +175,7 @@ namespace NotChessGame
                         // Undo in reverse order: the piece returns home with its type flipped
                         // back, and the captured piece, or null, goes back on the destination.
                         boardState[from.X, from.Y].Piece = p;
-                        p.PieceType = p.PieceType == PieceType.Knight ? PieceType.Queen : PieceType.Knight;
+                        p.PieceType = p.PieceType == PieceType.Knight ? PieceType.Soldier : PieceType.Knight;
                         boardState[s.TablePosition.X, s.TablePosition.Y].Piece = killPiece;
                         p.TablePosition = from;
                         //getBack the situation
@@ -232,14 +232,14 @@ namespace NotChessGame
                             myPieces.RemoveAt(ind);
                         }
                         boardState[s.TablePosition.X, s.TablePosition.Y].Piece = p;
-                        p.PieceType = p.PieceType == PieceType.Knight ? PieceType.Queen : PieceType.Knight;
+                        p.PieceType = p.PieceType == PieceType.Knight ? PieceType.Soldier : PieceType.Knight;
                         boardState[p.TablePosition.X, p.TablePosition.Y].Piece = null;
                         p.TablePosition = s.TablePosition;
 
                         //recursion
                         value = AlphaBeta(depth - 1, alpha, beta, _whichPlayer == PlayerColor.Black ? PlayerColor.White : PlayerColor.Black);
                         boardState[from.X, from.Y].Piece = p;
-                        p.PieceType = p.PieceType == PieceType.Knight ? PieceType.Queen : PieceType.Knight;
+                        p.PieceType = p.PieceType == PieceType.Knight ? PieceType.Soldier : PieceType.Knight;
                         boardState[s.TablePosition.X, s.TablePosition.Y].Piece = killPiece;
                         p.TablePosition = from;
                         //getBack the situation
@@ -371,7 +371,7 @@ namespace NotChessGame
                             opponentPieces.RemoveAt(ind);
                         }
                         boardState[s.TablePosition.X, s.TablePosition.Y].Piece = p;
-                        p.PieceType = p.PieceType == PieceType.Knight ? PieceType.Queen : PieceType.Knight;
+                        p.PieceType = p.PieceType == PieceType.Knight ? PieceType.Soldier : PieceType.Knight;
                         boardState[p.TablePosition.X, p.TablePosition.Y].Piece = null;
                         p.TablePosition = s.TablePosition;
 
@@ -400,7 +400,7 @@ namespace NotChessGame
                         }
 
                         boardState[from.X, from.Y].Piece = p;
-                        p.PieceType = p.PieceType == PieceType.Knight ? PieceType.Queen : PieceType.Knight;
+                        p.PieceType = p.PieceType == PieceType.Knight ? PieceType.Soldier : PieceType.Knight;
                         boardState[s.TablePosition.X, s.TablePosition.Y].Piece = killPiece;
                         p.TablePosition = from;
                         if(ind!=-1)
@@ -471,7 +471,7 @@ namespace NotChessGame
                             myPieces.RemoveAt(ind);
                         }
                         boardState[s.TablePosition.X, s.TablePosition.Y].Piece = p;
-                        p.PieceType = p.PieceType == PieceType.Knight ? PieceType.Queen : PieceType.Knight;
+                        p.PieceType = p.PieceType == PieceType.Knight ? PieceType.Soldier : PieceType.Knight;
                         boardState[p.TablePosition.X, p.TablePosition.Y].Piece = null;
                         p.TablePosition = s.TablePosition;
 
@@ -485,7 +485,7 @@ namespace NotChessGame
                         
                        
                         boardState[from.X, from.Y].Piece = p;
-                        p.PieceType = p.PieceType == PieceType.Knight ? PieceType.Queen : PieceType.Knight;
+                        p.PieceType = p.PieceType == PieceType.Knight ? PieceType.Soldier : PieceType.Knight;
                         boardState[s.TablePosition.X, s.TablePosition.Y].Piece = killPiece;
                         p.TablePosition = from;
                         if (ind != -1)
@@ -534,6 +534,20 @@ namespace NotChessGame
                 }
             }
             return ttState;
+        }
+
+        /// <summary>
+        /// True when both arrays have the same lengths and equal elements.
+        /// </summary>
+        bool areEqual<T>(T[,] first, T[,] second)
+        {
+            if (first.GetLength(0) != second.GetLength(0) || first.GetLength(1) != second.GetLength(1))
+                return false;
+            for (int i = 0; i < first.GetLength(0); i++)
+                for (int g = 0; g < first.GetLength(1); g++)
+                    if (!EqualityComparer<T>.Default.Equals(first[i, g], second[i, g]))
+                        return false;
+            return true;
         }
 
         enum saveToTT { lowerbound, upperbound, both };
