@@ -43,8 +43,11 @@ namespace NotChessGame
         }
 
         public TTState()
-        { 
-            
+        {
+            // An entry starts unbounded, so a bound that recordHash does not set never narrows
+            // the search.
+            lowerBound = System.Int32.MinValue;
+            upperBound = System.Int32.MaxValue;
         }
     }
 }
