@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
-using NotChessGame;
 using Xunit;
 
 namespace NotChessGame.Tests
@@ -52,7 +51,7 @@ namespace NotChessGame.Tests
         [Fact]
         public void SoldierStepsOrthogonallyAndKnightJumps_StoppedByEdgeAndOwnPieces_CapturingEnemies()
         {
-            // White soldier at (0,2): the edge is to its left, its own piece below, an enemy above.
+            // White soldier at (0,2): the edge on one side, its own piece at (0,1), an enemy at (0,3).
             Square[,] board = MakeBoard(6, 6, (0, 2, 1), (0, 1, 2), (0, 3, 3));
             Assert.Equal(new[] { "3B", "4A" }, Targets(board, 0, 2));
 
