@@ -505,9 +505,9 @@ namespace NotChessGame
             // outer-loop pass ends with a newline.
             string result = "";
 
-            for (int yIndex = 0; yIndex < state.GetLength(0); yIndex++)
+            for (int yIndex = 0; yIndex < state.GetLength(1); yIndex++)
             {
-                for (int xIndex = 0; xIndex < state.GetLength(1); xIndex++)
+                for (int xIndex = 0; xIndex < state.GetLength(0); xIndex++)
                 {
                     if (state[xIndex, yIndex].Piece != null)
                         result += state[xIndex, yIndex].Piece.getPieceNumber() + " ";

@@ -77,6 +77,10 @@ namespace NotChessGame.Tests
             Board.saveMove(black, white, board[2, 5], board[0, 1]);
             Assert.Equal(new[] { "Białe: 1A 2A", "Czarne: bije 6C 2A" }, Board.Instance.getMoves());
             Assert.True(Board.Instance.capturedPiece());
+
+            // The dump prints a row per y, also on a board wider than it is high.
+            board = MakeBoard(3, 2, (2, 0, 4));
+            Assert.Equal("0 0 4 " + Environment.NewLine + "0 0 0 " + Environment.NewLine, Board.showState(board));
         }
 
         [Fact]
