@@ -477,9 +477,9 @@ namespace NotChessGame
             // progress and it is the computer's turn. Otherwise only the pause flag is lifted.
             if (!endGame && !compMove && !undoRedoMove)
             {
+                board.ComputerPaused = false;
                 if(board.currentPlayerType() == PlayerType.Computer)
                 {
-                board.ComputerPaused = false;
                 board.choosePlayer();
                 }
             }
