@@ -272,7 +272,7 @@ namespace NotChessGame
             if (bgw.CancellationPending)
                 return 0;
             TTState ttState = null;
-            if ((ttState = probeHash(key)) != null)
+            if ((ttState = probeHash(key, depth)) != null)
             {
                 if (ttState.LowerBound >= beta)
                 {
@@ -353,13 +353,12 @@ namespace NotChessGame
 
                         // Incremental Zobrist update. Flip the side to move, XOR out whatever
                         // stood on the destination (code 0 for an empty square) and the mover on
-                        // its source, then XOR in the mover on the destination and an empty
-                        // source. XOR undoes itself, so restoring the saved key after the move is
-                        // enough.
+                        // its source, and XOR in an empty source; the mover goes in on the
+                        // destination once its type has flipped. XOR undoes itself, so restoring
+                        // the saved key after the move is enough.
                         key = key ^ Board.playerKey;
                         key = key ^ Board.ZobristTable[s.TablePosition.X, s.TablePosition.Y, killPieceNumber];
                         key = key ^ Board.ZobristTable[p.TablePosition.X, p.TablePosition.Y, pieceNumber];
-                        key = key ^ Board.ZobristTable[s.TablePosition.X, s.TablePosition.Y, pieceNumber];
                         key = key ^ Board.ZobristTable[p.TablePosition.X, p.TablePosition.Y, 0];
 
                         int ind = opponentPieces.IndexOf(killPiece);
@@ -380,6 +379,7 @@ namespace NotChessGame
                         // byteState mirrors the board as piece numbers for the cache's equality
                         // check. The destination gets the number after the type flip.
                         byteState[p.TablePosition.X, p.TablePosition.Y] = p.getPieceNumber();
+                        key = key ^ Board.ZobristTable[p.TablePosition.X, p.TablePosition.Y, p.getPieceNumber()];
 
                         // The child gets currentAlpha, the best score found so far at this node,
                         // so later moves are searched with a narrower window.
@@ -461,7 +461,6 @@ namespace NotChessGame
                         key = key ^ Board.playerKey;
                         key = key ^ Board.ZobristTable[s.TablePosition.X, s.TablePosition.Y, killPieceNumber];
                         key = key ^ Board.ZobristTable[p.TablePosition.X, p.TablePosition.Y, pieceNumber];
-                        key = key ^ Board.ZobristTable[s.TablePosition.X, s.TablePosition.Y, pieceNumber];
                         key = key ^ Board.ZobristTable[p.TablePosition.X, p.TablePosition.Y, 0];
 
 
@@ -478,6 +477,7 @@ namespace NotChessGame
                         //editing byteState
                         byteState[from.X, from.Y] = 0;
                         byteState[p.TablePosition.X, p.TablePosition.Y] = p.getPieceNumber();
+                        key = key ^ Board.ZobristTable[p.TablePosition.X, p.TablePosition.Y, p.getPieceNumber()];
 
                         value = Math.Min(value, AlphaBetaTT(depth - 1, alpha, currentBeta, _whichPlayer == PlayerColor.Black ? PlayerColor.White : PlayerColor.Black));
                         // A tighter currentBeta narrows the window for the remaining replies.
@@ -518,17 +518,17 @@ namespace NotChessGame
         #endregion
         #region Hash table methods
         /// <summary>
-        /// Returns the entry only if it was stored for this player colour and its byte board
-        /// matches the current one element by element. This rejects a different position that
-        /// happens to share the key.
+        /// Returns the entry only if it was stored for this player colour, searched at least as
+        /// deep as depth, and its byte board matches the current one element by element. This
+        /// rejects a different position that happens to share the key.
         /// </summary>
-        TTState probeHash(ulong key)
+        TTState probeHash(ulong key, int depth)
         {
             TTState ttState = null;
             if (TT.ContainsKey(key))
             {
                 ttState = (TTState)TT[key];
-                if (ttState.PlayerColor != playerColor || !this.areEqual<byte>(ttState.ByteState, byteState))
+                if (ttState.PlayerColor != playerColor || ttState.Depth < depth || !this.areEqual<byte>(ttState.ByteState, byteState))
                 {
                     ttState = null;
                 }
@@ -560,7 +560,7 @@ namespace NotChessGame
             TTState record = new TTState();
             record.Depth = depth;
             record.PlayerColor = playerColor;
-            record.ByteState = byteState;
+            record.ByteState = (byte[,])byteState.Clone();
 
             if (what == saveToTT.both)
             {

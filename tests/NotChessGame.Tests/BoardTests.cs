@@ -133,7 +133,7 @@ namespace NotChessGame.Tests
 
         // Runs the computer's search as its BackgroundWorker does, on the state that getState would
         // copy from the board (getState itself builds WPF squares).
-        static (int value, object from) Search(AlphaBetaType variant, Square[,] board, PlayerColor color)
+        static (int value, ComputerPlayer player) Search(AlphaBetaType variant, Square[,] board, PlayerColor color)
         {
             Board.WhichAlphaBeta = variant;
             Board.Instance.fillZobristTable();
@@ -152,7 +152,17 @@ namespace NotChessGame.Tests
                 typeof(ComputerPlayer).GetField(field.Key, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(player, field.Value);
             DoWorkEventArgs e = new DoWorkEventArgs(null);
             typeof(ComputerPlayer).GetMethod("bgw_DoWork", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(player, new object[] { null, e });
-            return ((int)e.Result, typeof(ComputerPlayer).GetField("from", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player));
+            return ((int)e.Result, player);
+        }
+
+        static T Get<T>(ComputerPlayer player, string name)
+        {
+            return (T)typeof(ComputerPlayer).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player);
+        }
+
+        static object Call(ComputerPlayer player, string name, params object[] arguments)
+        {
+            return typeof(ComputerPlayer).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(player, arguments);
         }
 
         [Fact]
@@ -165,11 +175,32 @@ namespace NotChessGame.Tests
             {
                 var plain = Search(AlphaBetaType.AlphaBeta, board, PlayerColor.Black);
                 var cached = Search(AlphaBetaType.AlphaBetaTT, board, PlayerColor.Black);
-                Assert.NotNull(plain.from);
-                Assert.NotNull(cached.from);
-                // The two differ by at most the firstKill bonus, which depends on the move order.
+                Assert.NotNull(Get<IntPoint>(plain.player, "from"));
+                Assert.NotNull(Get<IntPoint>(cached.player, "from"));
+                // A cached position keeps the capture bonus of the line that stored it, so the two
+                // may differ by that bonus.
                 Assert.InRange(cached.value, plain.value - 2, plain.value + 2);
             }
+
+            // The key left for the next search is that of the board after the chosen move, with
+            // the side to move flipped.
+            ComputerPlayer player = Search(AlphaBetaType.AlphaBetaTT, board, PlayerColor.Black).player;
+            IntPoint from = Get<IntPoint>(player, "from"), to = Get<IntPoint>(player, "to");
+            Piece mover = board[from.X, from.Y].Piece;
+            mover.PieceType = mover.PieceType == PieceType.Knight ? PieceType.Soldier : PieceType.Knight;
+            board[to.X, to.Y].Piece = mover;
+            board[from.X, from.Y].Piece = null;
+            Board.Instance.createInitialKey();
+            Assert.Equal(Board.key ^ Board.playerKey, Get<ulong>(player, "firstKey"));
+
+            // A cache entry keeps its own copy of the board and serves no deeper search than its own.
+            ulong key = Get<ulong>(player, "key");
+            Type saveToTT = typeof(ComputerPlayer).GetNestedType("saveToTT", BindingFlags.NonPublic);
+            Call(player, "recordHash", 2, 5, 5, Enum.Parse(saveToTT, "both"));
+            Assert.NotNull(Call(player, "probeHash", key, 2));
+            Assert.Null(Call(player, "probeHash", key, 3));
+            Get<byte[,]>(player, "byteState")[0, 0] = 1;
+            Assert.Null(Call(player, "probeHash", key, 2));
         }
 
         static string SourceFolder()
