@@ -147,6 +147,7 @@ namespace NotChessGame
                         numberOfStates++;
                         IntPoint from = p.TablePosition;
                         Piece killPiece = s.Piece;
+                        int lastFirstKill = firstKill;
                         // The capture's index is kept so the piece can be reinserted at the same
                         // place. The lists are then exactly as before the move, which the
                         // index-based loops of the enclosing nodes depend on.
@@ -154,8 +155,8 @@ namespace NotChessGame
                         if (ind != -1)
                         {
                             // depth counts down from maxDepth, so a larger value means an earlier
-                            // capture by the computer. firstKill only grows during one search and
-                            // is passed to judgeBoard.
+                            // capture by the computer. firstKill keeps the earliest capture on the
+                            // line being searched, is restored on undo and is passed to judgeBoard.
                             if (depth > firstKill)
                                 firstKill = depth;
 
@@ -183,6 +184,7 @@ namespace NotChessGame
                         {
                             opponentPieces.Insert(ind, killPiece);
                         }
+                        firstKill = lastFirstKill;
 
                         // The move is remembered only at the root. p.TablePosition has already
                         // been restored here, so it is the move's start square.
@@ -361,6 +363,7 @@ namespace NotChessGame
                         key = key ^ Board.ZobristTable[p.TablePosition.X, p.TablePosition.Y, pieceNumber];
                         key = key ^ Board.ZobristTable[p.TablePosition.X, p.TablePosition.Y, 0];
 
+                        int lastFirstKill = firstKill;
                         int ind = opponentPieces.IndexOf(killPiece);
                         if (ind != -1)
                         {  
@@ -407,6 +410,7 @@ namespace NotChessGame
                         {
                             opponentPieces.Insert(ind, killPiece);
                         }
+                        firstKill = lastFirstKill;
                         //fixing byteState
                         byteState[s.TablePosition.X, s.TablePosition.Y] = killPieceNumber;
                         // On undo the destination gets back the captured piece's number, 0 if it
