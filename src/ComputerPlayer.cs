@@ -586,13 +586,16 @@ namespace NotChessGame
         #endregion
         #region Backgroundworker's methods
         /// <summary>
-        /// Runs after the search, but only when it was not cancelled. The search worked on copies,
-        /// so the chosen move is replayed by position on the live Board.SquaresTable. If makeMove
-        /// was called on the UI thread, BackgroundWorker raises this event back on that thread.
+        /// Runs after the search, but only when it was not cancelled, did not fail and found a
+        /// move; a failure is shown. The search worked on copies, so the chosen move is replayed
+        /// by position on the live Board.SquaresTable. If makeMove was called on the UI thread,
+        /// BackgroundWorker raises this event back on that thread.
         /// </summary>
         void bgw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (e.Cancelled)
+            if (e.Error != null)
+                MessageBox.Show("Błąd podczas ruchu komputera:" + Environment.NewLine + e.Error.ToString(), "Krytyczny błąd", MessageBoxButton.OK, MessageBoxImage.Stop);
+            if (e.Cancelled || e.Error != null || from == null)
                 return;
             Square starting = Board.SquaresTable[from.X, from.Y];
             Piece p = starting.Piece;
