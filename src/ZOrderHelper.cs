@@ -19,7 +19,7 @@ namespace NotChessGame
         {
             // Starting at -1 and counting non-collapsed children gives the top index, e.g. 5
             // visible children give 4. Collapsed children are not counted.
-            int num = -1;
+            int targetIndex = -1;
 
              // Figure out where to start
             if (bringToFront)
@@ -28,39 +28,39 @@ namespace NotChessGame
                  foreach (UIElement child in parentElement.Children)
                  {
                      if (child.Visibility != Visibility.Collapsed)
-                         num++;
+                         targetIndex++;
                  }
              }
              else
              {
-                num = 0;
+                targetIndex = 0;
              }
         
-             // The object we are moving will always start at 'num', but we need to know how the
+             // The object we are moving will always start at 'targetIndex', but we need to know how the
              // other children get bumped.  Going up or down?
-             int num2 = (0 == num) ? 1 : -1;
+             int shift = (0 == targetIndex) ? 1 : -1;
 
              // The original position of the object we're moving within our stack
-             int num3 = Canvas.GetZIndex(objectToMove);
+             int originalIndex = Canvas.GetZIndex(objectToMove);
 
             foreach (UIElement child in parentElement.Children)
             {
                 if (child == objectToMove)
                 {
                      // Plunk this one into position
-                    Canvas.SetZIndex(objectToMove, num);
+                    Canvas.SetZIndex(objectToMove, targetIndex);
                 }
                 else
                 {
                     // Shift everything else to the other side
-                    int num4 = Canvas.GetZIndex(child);
+                    int childIndex = Canvas.GetZIndex(child);
                     // Only children on the far side of the moved object shift, which keeps their
                     // order. Example: bringing z=1 to the front among 0..3 sets it to 3 and moves
                     // 2,3 to 1,2. The top index comes from the child count, so z-indices are
                     // expected to run 0..n-1.
-                    if ((bringToFront && num3 < num4) || (!bringToFront && num4 < num3))
+                    if ((bringToFront && originalIndex < childIndex) || (!bringToFront && childIndex < originalIndex))
                     {
-                        Canvas.SetZIndex(child, (num4 + num2));
+                        Canvas.SetZIndex(child, childIndex + shift);
                     }
                 }
              }
