@@ -11,7 +11,6 @@ namespace NotChessGame
     public partial class ComputerPlayer : IPlayer
     {
         #region Private variables
-        private EventHandler lockGameHandler;
         private PlayerColor playerColor;
         private Square[,] boardState;
         private List<Piece> myPieces, opponentPieces;
@@ -35,11 +34,7 @@ namespace NotChessGame
             bgw.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgw_RunWorkerCompleted);
             bgw.WorkerSupportsCancellation = true;
         }
-        public event EventHandler lockGame
-        {
-            add { lockGameHandler = (EventHandler)Delegate.Combine(lockGameHandler, value); }
-            remove { lockGameHandler = (EventHandler)Delegate.Remove(lockGameHandler, value); }
-        }
+        public event EventHandler lockGame;
         #endregion
         #region Public methods
         /// <summary>
@@ -619,9 +614,9 @@ namespace NotChessGame
             numberOfStates = 0;
             firstKill = -1;
             e.Cancel = false;
-            if (lockGameHandler != null)
+            if (lockGame != null)
             {
-                lockGameHandler(this, new EventArgs());
+                lockGame(this, new EventArgs());
             }
             int value;
             if (Board.WhichAlphaBeta == AlphaBetaType.AlphaBetaTT)

@@ -17,7 +17,6 @@ namespace NotChessGame
     public class Square
     {
         #region Private variables
-        private EventHandler squareClickedHandler;
         private Rectangle field;
         private IntPoint position, tablePosition;
         private const int speedOfAnimation = 200;
@@ -48,11 +47,7 @@ namespace NotChessGame
             field.MouseLeave += new System.Windows.Input.MouseEventHandler(field_MouseLeave);
             field.MouseUp += new MouseButtonEventHandler(field_MouseUp);
         }
-        public event EventHandler SquareClicked
-        {
-            add { squareClickedHandler = (EventHandler)Delegate.Combine(squareClickedHandler, value); }
-            remove { squareClickedHandler = (EventHandler)Delegate.Remove(squareClickedHandler, value); }
-        }
+        public event EventHandler SquareClicked;
         /// <summary>
         /// Read when a square is built, so changing it later does not resize existing squares.
         /// </summary>
@@ -128,8 +123,8 @@ namespace NotChessGame
         private void field_MouseUp(object sender, MouseButtonEventArgs e)
         {
             field.Stroke = Brushes.Green;
-            if (squareClickedHandler != null)
-                squareClickedHandler(this, new EventArgs());
+            if (SquareClicked != null)
+                SquareClicked(this, new EventArgs());
         }
         /// <summary>
         /// makes animation when mouse is entered on field
