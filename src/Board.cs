@@ -239,7 +239,7 @@ namespace NotChessGame
             Piece mousePiece = (Piece)sender;
             // The computer side is matched by type name, so renaming ComputerPlayer changes this
             // check for white pieces.
-            if (mousePiece.WhichPlayer == PlayerColor.White && player1.GetType().Name.ToString() == "ComputerPlayer")
+            if (mousePiece.WhichPlayer == PlayerColor.White && player1.GetType().Name == "ComputerPlayer")
                 return;
             if (mousePiece.Selected) // figura jest zaznaczona
                 return;
@@ -256,12 +256,10 @@ namespace NotChessGame
 
         private ulong random(Random rand)
         {
-            ulong result = (ulong)0;
             // Shift binds tighter than XOR, so the first draw fills the low half and the second,
             // shifted by 32, the high half. Each draw is below Int32.MaxValue, so bits 31 and 63
             // stay zero.
-            result = (((ulong)rand.Next(Int32.MaxValue)) ^ ((ulong)rand.Next(Int32.MaxValue)) << 32);
-            return result;
+            return (((ulong)rand.Next(Int32.MaxValue)) ^ ((ulong)rand.Next(Int32.MaxValue)) << 32);
         }
 
         // pomocnicza funkcja wyswietlajaca mozliwe ruchy
@@ -276,14 +274,11 @@ namespace NotChessGame
         // czysci plansze
         void clearAllPieces()
         {
-            Square tmpSquare;
-
             foreach (Square square in SquaresTable)
             {
-                tmpSquare = square;
-                if (tmpSquare.Piece != null)
-                    tmpSquare.Piece.destroy();
-                tmpSquare.Piece = null;
+                if (square.Piece != null)
+                    square.Piece.destroy();
+                square.Piece = null;
             }
         }
 
@@ -645,8 +640,7 @@ namespace NotChessGame
             // the parent canvas and its square back, so parent must be set.
             if (destroyedPieceORG != null)
             {
-                Canvas canvas = parent.canvas;
-                canvas.Children.Add(destroyedPieceORG.PieceImage);
+                parent.canvas.Children.Add(destroyedPieceORG.PieceImage);
                 currentORG.Piece = destroyedPieceORG;
                 destroyedPieceORG.resurrect();
             }

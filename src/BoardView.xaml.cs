@@ -110,8 +110,8 @@ namespace NotChessGame
             for (byte i = 1; i < Board.BoardWidth-1; i++)
             {
                 // dzieki uzyciu modulo automatycznie wyznaczam poczatkowe ustawienie graczy
-                positions[i, 0] = (byte)((i % 2) + 1);
-                positions[i, Board.BoardHeight - 1] = (byte)(((i + 1) % 2) + 3);
+                positions[i, 0] = (i % 2) + 1;
+                positions[i, Board.BoardHeight - 1] = ((i + 1) % 2) + 3;
             }
 
             return positions;
@@ -322,7 +322,7 @@ namespace NotChessGame
                 leftBorder.Width = rightBorder.Width = grainWidth;
 
                 // kolor wykonczen
-                Brush tmpColor = leftBorder.Fill = topBorder.Fill = rightBorder.Fill = bottomBorder.Fill = Brushes.CadetBlue;
+                leftBorder.Fill = topBorder.Fill = rightBorder.Fill = bottomBorder.Fill = Brushes.CadetBlue;
 
                 // pozycjonowanie wykonczen
                 topBorder.Margin = new Thickness(point.X, point.Y - grainWidth, 0, 0);

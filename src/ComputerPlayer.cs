@@ -65,10 +65,7 @@ namespace NotChessGame
                             myPieces.Add(pp);
                         else
                             opponentPieces.Add(pp);
-                        byte p = 0;
-                        if (pp != null)
-                            p = pp.getPieceNumber();
-                        byteState[i, g] = p;
+                        byteState[i, g] = pp.getPieceNumber();
                     }
                 }
             }
@@ -127,9 +124,8 @@ namespace NotChessGame
                 // always gives an index in 0..n-1, and cnt makes each piece visited exactly once.
                 // With no pieces the loop is skipped and alpha comes back unchanged.
                 Random rand = new Random();
-                int r = rand.Next();
                 int cnt = 0;
-                int index = r;
+                int index = rand.Next();
                 while (cnt < n)
                 {
                     index %= n;
@@ -208,9 +204,8 @@ namespace NotChessGame
                 //now check for opponent
                 int cn = opponentPieces.Count;
                 Random rand = new Random();
-                int ra = rand.Next();
                 int cnt = 0;
-                int index = ra;
+                int index = rand.Next();
                 while (cnt < cn)
                 {
                     index %= cn;
@@ -311,9 +306,8 @@ namespace NotChessGame
                 //choose every piece, which is mine
                 int n = myPieces.Count;
                 Random rand = new Random();
-                int r = rand.Next();
                 int cnt = 0;
-                int index = r;
+                int index = rand.Next();
                 while (cnt < n && !cutoff)
                 {
                     index %= n;
@@ -413,7 +407,7 @@ namespace NotChessGame
                         byteState[p.TablePosition.X, p.TablePosition.Y] = p.getPieceNumber();
 
                         //fixing key
-                        key = lastKeyValue ^ 0;
+                        key = lastKeyValue;
                     }
                     index++;
                     cnt++;
@@ -428,9 +422,8 @@ namespace NotChessGame
                 //now check for opponent
                 int cn = opponentPieces.Count;
                 Random rand = new Random();
-                int ra = rand.Next();
                 int cnt = 0;
-                int index = ra;
+                int index = rand.Next();
                 while (cnt < cn && !cutoff)
                 {
                     index %= cn;
@@ -495,7 +488,7 @@ namespace NotChessGame
                         byteState[s.TablePosition.X, s.TablePosition.Y] = killPieceNumber;
                         byteState[p.TablePosition.X, p.TablePosition.Y] = p.getPieceNumber();
 
-                        key = lastKeyValue ^ 0;
+                        key = lastKeyValue;
                     }
                     
                     index++;
@@ -526,7 +519,7 @@ namespace NotChessGame
             TTState ttState = null;
             if (TT.ContainsKey(key))
             {
-                ttState = (TTState)TT[key];
+                ttState = TT[key];
                 if (ttState.PlayerColor != playerColor || ttState.Depth < depth || !this.areEqual<byte>(ttState.ByteState, byteState))
                 {
                     ttState = null;

@@ -114,8 +114,7 @@ namespace NotChessGame
                     // (Size + 1). With Size s, the third column starts at 2s + 2.
                     tmpMiniField.Image.Margin = new Thickness(i * tmpMiniField.Size + i, j * tmpMiniField.Size + j, 0, 0);
 
-                    IntPoint myPoint = new IntPoint(i, j);
-                    tmpMiniField.TablePosition = myPoint;
+                    tmpMiniField.TablePosition = new IntPoint(i, j);
 
                     boardCanvas.Children.Add(tmpMiniField.Image);
                 }
