@@ -212,10 +212,10 @@ namespace NotChessGame
 
         private void setBubbleText()
         {
-            // The countdown is 60 minus the moves since the last kill. The suffix follows Polish
-            // plurals: 1 gives "ruch"; 2-4, 22-24, 32-34 give "ruchy"; 12-14 and every other
-            // count, 0 included, give "ruchów".
-            int move_counter = 60 - Board.howManyMovesAfterKill;
+            // The countdown is Board.suddenDeath minus the moves since the last kill. The suffix
+            // follows Polish plurals: 1 gives "ruch"; 2-4, 22-24, 32-34 give "ruchy"; 12-14 and
+            // every other count, 0 included, give "ruchów".
+            int move_counter = Board.suddenDeath - Board.howManyMovesAfterKill;
             bubbleText.Content = "Do \"nagłej śmierci\" \njeszcze " + move_counter.ToString();
             if (move_counter == 1)
                 bubbleText.Content += " ruch";

@@ -374,7 +374,7 @@ namespace NotChessGame
         public void destroy()
         {
             // Every capture restarts the count kept in Board.howManyMovesAfterKill.
-            Board.howManyMovesAfterKill = 0; //koniec 50 ruchów od ostatniego bicia
+            Board.howManyMovesAfterKill = 0; //koniec Board.suddenDeath ruchów od ostatniego bicia
             this.destroyed = true;
             System.Windows.Media.Effects.OuterGlowBitmapEffect effect = new OuterGlowBitmapEffect();
             effect.GlowColor = System.Windows.Media.Colors.Red;
