@@ -8,7 +8,7 @@ namespace NotChessGame
     using System.Windows.Media;
 
     /// <summary>
-    /// Search variant choice. The starting value comes from InititialWhichAlphaBeta, which
+    /// Search variant choice. The starting value comes from InitialWhichAlphaBeta, which
     /// setInitialValues copies into WhichAlphaBeta.
     /// </summary>
     public enum AlphaBetaType
@@ -79,7 +79,7 @@ namespace NotChessGame
         // odpowiednie ustawienie zmiennych statycznych
         public static PlayerType InitialWhitePlayer = PlayerType.Human, InitialBlackPlayer = PlayerType.Human;
         public static PlayerColor InitialWhichPlayer = PlayerColor.White;
-        public static AlphaBetaType InititialWhichAlphaBeta = AlphaBetaType.AlphaBetaTT;
+        public static AlphaBetaType InitialWhichAlphaBeta = AlphaBetaType.AlphaBetaTT;
 
         /// <summary>
         /// Setup grid indexed [x, y] with codes 0–4. setInitialValues makes PlayersPositions refer
@@ -399,7 +399,7 @@ namespace NotChessGame
             WhitePlayer = InitialWhitePlayer;
             BlackPlayer = InitialBlackPlayer;
             WhichPlayer = InitialWhichPlayer;
-            WhichAlphaBeta = InititialWhichAlphaBeta;
+            WhichAlphaBeta = InitialWhichAlphaBeta;
         }
         // pomiar ewaluacji
         int pointsForKilling;
@@ -462,33 +462,33 @@ namespace NotChessGame
             if (historyIterator == 0)
                 return result;
 
-            string after;
+            string line;
             Piece piece;
             Piece kill;
-            Square before, first;
+            Square previous, next;
 
             for (int index = 0; index < historyIterator; index++)
             {
-                after = "";
+                line = "";
 
                 piece = piecesHistory[index][0];
                 kill = piecesHistory[index][1];
-                before = squaresHistory[index][0];
-                first = squaresHistory[index][1];
+                previous = squaresHistory[index][0];
+                next = squaresHistory[index][1];
 
                 // okresl ktory gracz zrobił ruch
                 if (piece.WhichPlayer == PlayerColor.White)
-                    after += "Białe: ";
-                else after += "Czarne: ";
+                    line += "Białe: ";
+                else line += "Czarne: ";
 
                 if (kill != null)
-                    after += "bije ";
+                    line += "bije ";
 
                 // Line format: side, optional capture word, then origin and destination through
                 // formattedString.
-                after += before.TablePosition.formattedString() + " " + first.TablePosition.formattedString();
+                line += previous.TablePosition.formattedString() + " " + next.TablePosition.formattedString();
 
-                result.Add(after);
+                result.Add(line);
             }
             return result;
         }

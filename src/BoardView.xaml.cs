@@ -619,7 +619,7 @@ namespace NotChessGame
             board.stopPlayer();
             bubble2.Opacity = 0;
 
-            Settings settingsWindow = new Settings(Board.InitialWhichPlayer, Board.InitialWhitePlayer, Board.InitialBlackPlayer, Board.BoardWidth, Board.BoardHeight, Board.InitialPlayersPositions, Board.Depth, Board.InititialWhichAlphaBeta);
+            Settings settingsWindow = new Settings(Board.InitialWhichPlayer, Board.InitialWhitePlayer, Board.InitialBlackPlayer, Board.BoardWidth, Board.BoardHeight, Board.InitialPlayersPositions, Board.Depth, Board.InitialWhichAlphaBeta);
             settingsWindow.ShowDialog();
         }
 

@@ -589,10 +589,10 @@ namespace NotChessGame
             Piece p = starting.Piece;
             Board.key = firstKey;
             Board.NumberOfStates = numberOfStates;
-            Square Going = Board.SquaresTable[to.X, to.Y];
+            Square going = Board.SquaresTable[to.X, to.Y];
             //doing the move on squaresTable
-            p.move(Going.TablePosition, Going.Position, true);
-            Board.cleanAfterMove(p, Going, starting);
+            p.move(going.TablePosition, going.Position, true);
+            Board.cleanAfterMove(p, going, starting);
             Board.Instance.player_madeMove();
         }
 

@@ -197,7 +197,7 @@ namespace NotChessGame
             Board.InitialBlackPlayer = blackPlayer;
             Board.InitialPlayersPositions = PlayersPositions;
             Board.Depth = depth;
-            Board.InititialWhichAlphaBeta = whichAlphaBeta;
+            Board.InitialWhichAlphaBeta = whichAlphaBeta;
 
             Board.setInitialValues();
 
