@@ -579,7 +579,7 @@ namespace NotChessGame
             board.ComputerPaused = true;
             curtainLock(true);
             dt.Interval = new TimeSpan(0, 0, 0, 0, 500);
-            dt.Tick += (new EventHandler(dt_Tick));
+            dt.Tick += new EventHandler(dt_Tick);
             dt.Start();
 
 

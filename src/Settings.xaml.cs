@@ -74,13 +74,10 @@ namespace NotChessGame
 
         private void getInitialPlayersPositions()
         {
-            int endWidth = boardWidth;
-            int endHeight = boardHeight;
-            
             //chess figures
-            for (Byte i = 0; i < endWidth; i++)
+            for (Byte i = 0; i < boardWidth; i++)
             {
-                for (Int32 j = 0; j < endHeight; j++)
+                for (Int32 j = 0; j < boardHeight; j++)
                 {
                     miniFieldsTable[i, j].WhichImage = PlayersPositions[i, j];
                     miniFieldsTable[i, j].chooseImage();
@@ -176,11 +173,10 @@ namespace NotChessGame
             Board.BoardWidth = boardWidth;
             Board.BoardHeight = boardHeight;
 
-            BoardView myParent = Board.parent;
             // Takes a fresh array from the parent after the new dimensions are stored on Board.
             // getInitialPlayersPositions then reads it at boardWidth by boardHeight, so it must
             // cover that size.
-            PlayersPositions = myParent.setInitialPlayersPositions();
+            PlayersPositions = Board.parent.setInitialPlayersPositions();
 
             getInitialPlayersPositions();
         }
