@@ -437,10 +437,10 @@ namespace NotChessGame
             // The transform starts from the current position. Separate X and Y transforms let each
             // axis take its own clock.
             TransformGroup tg = new TransformGroup();
-            TranslateTransform st = new TranslateTransform(position.X - this.imageWidth/2, 0);
-            TranslateTransform st2 = new TranslateTransform(0, position.Y - (imageHeight/4)*3);
-            tg.Children.Add(st);
-            tg.Children.Add(st2);
+            TranslateTransform translateX = new TranslateTransform(position.X - this.imageWidth/2, 0);
+            TranslateTransform translateY = new TranslateTransform(0, position.Y - (imageHeight/4)*3);
+            tg.Children.Add(translateX);
+            tg.Children.Add(translateY);
 
             IntPoint endPoint = new IntPoint(destination.X, destination.Y);
             // 800 ms when animated, 100 ms otherwise. Acceleration and deceleration of 0.5 each
@@ -459,8 +459,8 @@ namespace NotChessGame
             acX = da.CreateClock();
             acY = da2.CreateClock();
 
-            st.ApplyAnimationClock(TranslateTransform.XProperty, acX);
-            st2.ApplyAnimationClock(TranslateTransform.YProperty, acY);
+            translateX.ApplyAnimationClock(TranslateTransform.XProperty, acX);
+            translateY.ApplyAnimationClock(TranslateTransform.YProperty, acY);
 
             pieceImage.RenderTransform = tg;
             // Set at once, before the slide ends. setPosition and the next move start from it.
